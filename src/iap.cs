@@ -24,6 +24,7 @@ public class Iap : MonoBehaviour {
 
 
 		m_instance=this;
+		UserSdkMgr.It.sdk.InitSDK();
 	}
 	
 	void Update () {	

@@ -725,6 +725,7 @@ public class level : MonoBehaviour
         for (int i = 0; i < Utils.m_instance.m_saveCinmaState.Length; i++)
             Utils.m_instance.m_saveCinmaState[i] = false;
         Utils.m_instance.saveData();
+        StartCoroutine(toGame(1f));
     }
     /// <summary>
     /// Starts the level chosen in startGame after a video ad, without spending stamina. It requires
@@ -745,6 +746,7 @@ public class level : MonoBehaviour
         for (int i = 0; i < Utils.m_instance.m_saveCinmaState.Length; i++)
             Utils.m_instance.m_saveCinmaState[i] = false;
         Utils.m_instance.saveData();
+        StartCoroutine(toGame(1f));
     }
     private void showAds() {
         m_showLayer = true;
