@@ -44,11 +44,11 @@ public static class Program
                     target.GetComponent<tk2dButton>().Press();
                 break;
             case "swipe":
-                GameObject.Find("level").SendMessage("OnSwipe", new SwipeGesture { Direction = words[1] == "left" ? SwipeDirection.Left : SwipeDirection.Right });
+                GameObject.Find("level")?.SendMessage("OnSwipe", new SwipeGesture { Direction = words[1] == "left" ? SwipeDirection.Left : SwipeDirection.Right });
                 break;
             case "drag":
                 Vector2 move = new Vector2(Number(words[1]), Number(words[2]));
-                GameObject.Find("level").SendMessage("OnDrag", new DragGesture { Phase = ContinuousGesturePhase.Updated, DeltaMove = move, TotalMove = move });
+                GameObject.Find("level")?.SendMessage("OnDrag", new DragGesture { Phase = ContinuousGesturePhase.Updated, DeltaMove = move, TotalMove = move });
                 break;
             case "wait":
                 for (float t = 0; t < Number(words[1]); t += Engine.frameTime)
@@ -79,7 +79,8 @@ public static class Program
     {
         if (!go.activeSelf)
             return;
-        string line = indent + go.name + " " + go.transform.position + (go.tag == "Untagged" ? "" : " #" + go.tag);
+        string line = indent + go.name + " " + go.transform.position + (go.tag == "Untagged" ? "" : " #" + go.tag)
+            + (go.transform.eulerAngles.z == 0 ? "" : " rotated " + go.transform.eulerAngles.z);
         foreach (Component c in go.GetComponents<Component>())
         {
             if (c is tk2dButton button)

@@ -37,7 +37,7 @@ namespace UnityEngine
             go.transform.SetParent(parent);
             foreach (Component c in original.m_components)
                 if (!(c is Transform))
-                    go.Attach(c.CloneFor(go));
+                    go.Attach(c.Copy());
             foreach (Transform child in original.transform)
                 Clone(child.gameObject, go.transform);
             return go;
@@ -158,7 +158,7 @@ namespace UnityEngine
         public string tag { get { return m_gameObject.tag; } }
         public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 
-        internal Component CloneFor(GameObject go)
+        internal Component Copy()
         {
             return (Component)MemberwiseClone();
         }
