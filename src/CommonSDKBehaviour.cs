@@ -20,6 +20,11 @@ public class CommonSDKBehaviour : MonoBehaviour
 
     #endregion
 
+    private void Awake()
+    {
+        _intance = this;
+    }
+
     public void GetDevInfo() {
         using (AndroidJavaClass jClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {

@@ -79,7 +79,7 @@ public class IOSCommonSDK : UserSDKBase
         else
             strLink.Append(WWW.EscapeURL(defaultStr));
 
-        strLink.Append(WWW.EscapeURL(_twImageUrl));
+        strLink.Append(WWW.EscapeURL(" " + _twImageUrl));
         strLink.Append("&url=");
         strLink.Append(WWW.EscapeURL(_url));
 

@@ -69,7 +69,7 @@ public class SdkTests
         Assert.Contains("buyResult_fail", Said(UserSdkMgr.It.sdk.TestPay));
         UserSdkMgr.It.sdk.SendLevelInfoByParams("level", 30, "1");
         IOSCommonSDK ios = new IOSCommonSDK();
-        Assert.Contains("open https://twitter.com/intent/tweet?text=I+won!https%3a%2f%2fsocial.example%2fstatus%2fphoto%2f1&url=http%3a%2f%2flink.example%2fapp",
+        Assert.Contains("open https://twitter.com/intent/tweet?text=I+won!+https%3a%2f%2fsocial.example%2fstatus%2fphoto%2f1&url=http%3a%2f%2flink.example%2fapp",
             Said(() => ios.TWLoginAndShare("I won!")));
         Assert.Contains("?text=+I+am+enjoy+%23LitTheTorch.It%60s+stunning", Said(() => ios.TWLoginAndShare(null)));
     }
