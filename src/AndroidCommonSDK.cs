@@ -5,7 +5,7 @@ public class AndroidCommonSDK : UserSDKBase {
 
     
 
-    private void AttackMain()
+    private void AttachMain()
     {
         GameObject parent = GameObject.Find("_data");
         if (parent != null)
@@ -18,7 +18,7 @@ public class AndroidCommonSDK : UserSDKBase {
 
     public override void InitSDK()
     {        
-		AttackMain();
+		AttachMain();
 		Umeng.Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY",Iap.m_instance.getAppid());
     }
 

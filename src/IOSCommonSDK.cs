@@ -13,7 +13,7 @@ public class IOSCommonSDK : UserSDKBase
 
     public const string _twitterAddress = "https://twitter.com/intent/tweet";
 
-    private void AttackMain()
+    private void AttachMain()
     {
         GameObject parent = GameObject.Find("_data");
         if (parent != null)
@@ -26,7 +26,7 @@ public class IOSCommonSDK : UserSDKBase
 
     public override void InitSDK()
     {
-        AttackMain();
+        AttachMain();
     }
 
     private void InitCallback()

@@ -87,12 +87,12 @@ public class Iap : MonoBehaviour {
 		}
 	}
 
-	public void showTextTip(string sss){
+	public void showTextTip(string text){
 		using(var jc=new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		{
 			using (var jo=jc.GetStatic<AndroidJavaObject>("currentActivity"))
 			{
-				jo.Call("toTip",sss);
+				jo.Call("toTip",text);
 			}
 		}
 	}
@@ -159,8 +159,8 @@ public class Iap : MonoBehaviour {
 	/// <summary>
 	/// 回调	
 	/// </summary>
-	/// <param name="sss">较验游戏登录结果.0: 登录成功.非0,登录失败</param>
-	public void loginGame(string sss){		
+	/// <param name="result">较验游戏登录结果.0: 登录成功.非0,登录失败</param>
+	public void loginGame(string result){		
 		if(main.m_instance){
 			main.m_instance.VshowContinue();
 		}
@@ -296,24 +296,24 @@ public class Iap : MonoBehaviour {
 	public void updateData(string tag,int offsetdata){
 		//体力
 		if(GameObject.FindGameObjectWithTag(tag)){
-			GameObject gg=GameObject.FindGameObjectWithTag(tag).gameObject;
-			if(gg){
-				if(gg.transform.tag=="hp"){
+			GameObject display=GameObject.FindGameObjectWithTag(tag).gameObject;
+			if(display){
+				if(display.transform.tag=="hp"){
 					Utils.m_instance.m_save_hpData+=offsetdata;
 					if(Utils.m_instance.m_save_hpData<=0){
 						Utils.m_instance.m_save_hpData=0;
 					}
-					gg.GetComponent<tk2dTextMesh>().text="x"+Utils.m_instance.m_save_hpData;
+					display.GetComponent<tk2dTextMesh>().text="x"+Utils.m_instance.m_save_hpData;
 
 					if(offsetdata<0){
 						Umeng.GA.Use("useVit",Mathf.Abs(offsetdata),0);
 					}
-				}else if(gg.transform.tag=="torch"){
+				}else if(display.transform.tag=="torch"){
 					Utils.m_instance.m_save_torchPropData+=offsetdata;
 					if(Utils.m_instance.m_save_torchPropData<=0){
 						Utils.m_instance.m_save_torchPropData=0;
 					}
-					gg.GetComponent<tk2dTextMesh>().text="x"+Utils.m_instance.m_save_torchPropData;
+					display.GetComponent<tk2dTextMesh>().text="x"+Utils.m_instance.m_save_torchPropData;
 
 					if(offsetdata<0){
 					Umeng.GA.Use("useTorchProp",Mathf.Abs(offsetdata),0);	
@@ -379,10 +379,10 @@ public class Iap : MonoBehaviour {
 				layerShop.transform.FindChild("data/item/title/mess/bar/text").GetComponent<UILabel>().text=data.iapData[11,0]+data.iapName[11];
 				break;
 			case shopId.buyLevel:	
-				int ddd=0;
+				int levelNum=0;
 				for(int i=0;i<data.m_levelData.Length;i++){
 					if(data.m_levelData[i]==savaCurLevel){
-						ddd=i+1;
+						levelNum=i+1;
 						break;
 					}
 				}

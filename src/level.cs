@@ -31,7 +31,7 @@ public class level : MonoBehaviour
             audionlogic.m_instance.PlayMusic(5);
         }
         
-        initTestHeroLevel();
+        initLevelButtons();
 
         // Clamp the current level into 0..MAXLevel-1 so later lookups by this index stay in range.
         if (Utils.m_instance.m_cruPlayLevel >= data.MAXLevel)
@@ -42,14 +42,14 @@ public class level : MonoBehaviour
             m_index = 0;
         else
         {
-            // ff is the first global level index of page j, formed as a running sum of page
+            // pageStart is the first global level index of page j, formed as a running sum of page
             // lengths. With page lengths {10, 12}, page 1 covers indices 10 to 21.
-            int ff = 0;
+            int pageStart = 0;
             for (int j = 0; j < data.curPageLenth.Length; j++)
             {
                 for (int i = 0; i < data.curPageLenth[j]; i++)
                 {
-                    int index = i + ff;
+                    int index = i + pageStart;
                     if (Utils.m_instance.m_lastPlayLevel == index)
                     {
                         // Pages are stored as zero or negative indices: page j sits at m_index =
@@ -61,7 +61,7 @@ public class level : MonoBehaviour
                         break;
                     }
                 }
-                ff = ff + data.curPageLenth[j];
+                pageStart = pageStart + data.curPageLenth[j];
             }
         }
         Transform trans = layer_map.transform.FindChild("data").transform;
@@ -92,7 +92,7 @@ public class level : MonoBehaviour
 
         layer_map.FindChild("data/tag").transform.gameObject.SetActive(false);
         // The "tag" marker is shown only for a replayed level below the furthest unlocked one. It
-        // is looked up by the "debug" name that initTestHeroLevel gives each level button, so this
+        // is looked up by the "debug" name that initLevelButtons gives each level button, so this
         // must run after that renaming.
         if(Utils.m_instance.m_lastPlayLevel!=-1 && Utils.m_instance.m_lastPlayLevel!=Utils.m_instance.m_saveMaxLevel)
             if (layer_map.FindChild("data/debug" + Utils.m_instance.m_lastPlayLevel))
@@ -207,7 +207,7 @@ public class level : MonoBehaviour
     /// When music is off, the slider is forced to 0. Update reads a slider at 0 as "music off", so
     /// the two stay in agreement.
     /// </summary>
-    private void updataMusidImg(float value) {
+    private void updateMusicImg(float value) {
         layer_setting.transform.FindChild("data/btn_setting_music").GetComponent<tk2dSprite>().SetSprite(Utils.m_instance.m_musicEnabled ? 33 : 28);
 
         layer_setting.transform.FindChild("data/Slider_music").GetComponent<tk2dUIScrollbar>().Value = Utils.m_instance.m_musicEnabled ? value : 0f;
@@ -220,7 +220,7 @@ public class level : MonoBehaviour
             audionlogic.m_instance.StopMusic();
         }
     }
-    private void updataSoundImg(float value) {
+    private void updateSoundImg(float value) {
         layer_setting.transform.FindChild("data/btn_setting_sound").GetComponent<tk2dSprite>().SetSprite(Utils.m_instance.m_soundEnabled ? 29 : 32);
 
         layer_setting.transform.FindChild("data/Slider_sound").GetComponent<tk2dUIScrollbar>().Value = Utils.m_instance.m_soundEnabled ? value : 0f;
@@ -234,11 +234,11 @@ public class level : MonoBehaviour
         switch (source.name) {
             case "btn_setting_music":
                 Utils.m_instance.m_musicEnabled = !Utils.m_instance.m_musicEnabled;
-                updataMusidImg(1f);
+                updateMusicImg(1f);
                 break;
             case "btn_setting_sound":
                 Utils.m_instance.m_soundEnabled = !Utils.m_instance.m_soundEnabled;
-                updataSoundImg(1f);
+                updateSoundImg(1f);
                 break;
             case "btn_setting_exit":
                 m_showLayer = false;
@@ -288,7 +288,7 @@ public class level : MonoBehaviour
             case "txt6":
                 int lanId = int.Parse(source.messageName);
                 Utils.m_instance.m_curLanguageId = lanId;
-                changeLanTio();
+                showCurLanguage();
                 // s_language holds the language names first, then the name entries for the
                 // settings label, offset by maxLanLenth.
                 layer_setting.transform.FindChild("data/btn_changeLanguage/info/mess/bar/text").GetComponent<UILabel>().text = languageConstant.s_language[Utils.m_instance.m_curLanguageId + languageConstant.maxLanLenth];
@@ -342,8 +342,8 @@ public class level : MonoBehaviour
             // Settings sits 10 units in front of layer_ui. The other popups use 20 units, so they
             // draw above settings.
             layer_setting.transform.position = new Vector3(layer_ui.transform.position.x, layer_ui.transform.position.y, layer_ui.transform.position.z - 10);
-            updataMusidImg(Utils.m_instance.m_musicVolume);
-            updataSoundImg(Utils.m_instance.m_soundVolume);
+            updateMusicImg(Utils.m_instance.m_musicVolume);
+            updateSoundImg(Utils.m_instance.m_soundVolume);
             layer_setting.transform.FindChild("data/btn_changeLanguage/info/mess/bar/text").GetComponent<UILabel>().text = languageConstant.s_language[Utils.m_instance.m_curLanguageId + languageConstant.maxLanLenth];
             initGameCommonBtn(layer_setting.transform);
         }
@@ -465,26 +465,26 @@ public class level : MonoBehaviour
         source.transform.GetComponent<tk2dSprite>().SetSprite(68);
         source.transform.GetComponent<tk2dButton>().enabled = false;
         Utils.m_instance.m_save_PlayTimeReward[id] = true;
-        int ing=0;
+        int before=0;
         if (Utils.m_instance.m_save_hpData < data.MAXHP)
         {
-            ing = Utils.m_instance.m_save_hpData;
+            before = Utils.m_instance.m_save_hpData;
             Utils.m_instance.m_save_hpData += data.rewardData[id, 1];
             if (Utils.m_instance.m_save_hpData >= data.MAXHP) {
                 Utils.m_instance.m_save_hpData = data.MAXHP;
             }
-            Umeng.Analytics.Event("rewardVit", (Utils.m_instance.m_save_hpData-ing).ToString());
+            Umeng.Analytics.Event("rewardVit", (Utils.m_instance.m_save_hpData-before).ToString());
             Iap.m_instance.updateData("hp", 0);
         }
         if (Utils.m_instance.m_save_torchPropData < data.MAXTORCH)
         {
-            ing = Utils.m_instance.m_save_torchPropData;
+            before = Utils.m_instance.m_save_torchPropData;
             Utils.m_instance.m_save_torchPropData += data.rewardData[id, 2];
             if (Utils.m_instance.m_save_torchPropData >= data.MAXTORCH) {
                 Utils.m_instance.m_save_torchPropData = data.MAXTORCH;
             }
             Iap.m_instance.updateData("torch", 0);
-            Umeng.Analytics.Event("rewardTorchProp", (Utils.m_instance.m_save_torchPropData - ing).ToString());
+            Umeng.Analytics.Event("rewardTorchProp", (Utils.m_instance.m_save_torchPropData - before).ToString());
         }
         Utils.m_instance.saveData();
     }
@@ -528,7 +528,7 @@ public class level : MonoBehaviour
         float len = 1.6f;
         // cn_f is the last language id, so the loop includes it. Buttons are placed in two columns
         // at -2.2 and +2.2 on X, with rows 1.6 apart, and are centred vertically around the list.
-        // Each button's name is "txt" + id, which changeLanTio and event_btnUi rely on.
+        // Each button's name is "txt" + id, which showCurLanguage and event_btnUi rely on.
         for (int i = 0; i <= languageConstant.cn_f; i++)
         {
             float gapX = (i % 2) * startX - startX / 2;
@@ -541,9 +541,9 @@ public class level : MonoBehaviour
             lanButton.GetComponent<tk2dButton>().messageName = i.ToString();
             lanButton.name = "txt" + i;
         }
-        changeLanTio();
+        showCurLanguage();
     }
-    private void changeLanTio() {
+    private void showCurLanguage() {
         for (int i = 0; i <= languageConstant.cn_f; i++) {
             if (Utils.m_instance.m_curLanguageId == i)
             {
@@ -606,17 +606,17 @@ public class level : MonoBehaviour
     /// Level 6 together with m_saveFinishLevel_7 is a special case where level 6 shows finished and
     /// level 7 becomes the current one.
     /// </summary>
-    private void initTestHeroLevel() {
+    private void initLevelButtons() {
         float gapX = 2.8f;//总的宽度
         float gapY = 3.8f;
         float len = 1f;
         Transform con = layer_map.FindChild("data").transform;
-        int f1 = 0;
+        int pageStart = 0;
         for (int j = 0; j < data.curPageLenth.Length; j++)
         {
             for (int i = 0; i < data.curPageLenth[j]; i++)
             {
-                int index = i + f1;
+                int index = i + pageStart;
                 GameObject obj = layer_map.FindChild("data/" + index).gameObject;
                 if (index <= Utils.m_instance.m_saveMaxLevel)
                 {
@@ -669,7 +669,7 @@ public class level : MonoBehaviour
                 // them by this name, so the numeric name is only valid before this loop.
                 obj.name = "debug" + index;
             }
-            f1 = f1 + data.curPageLenth[j];
+            pageStart = pageStart + data.curPageLenth[j];
         }
         if ((int)Utils.m_instance.m_version == 0)
         {
@@ -771,7 +771,7 @@ public class level : MonoBehaviour
             if (layer_setting.transform.FindChild("data/Slider_music").GetComponent<tk2dUIScrollbar>().Value <= 0f)
             {
                 Utils.m_instance.m_musicEnabled = false;
-                updataMusidImg(1f);
+                updateMusicImg(1f);
             }
             else
             {
@@ -779,14 +779,14 @@ public class level : MonoBehaviour
                 Utils.m_instance.m_musicVolume = layer_setting.transform.FindChild("data/Slider_music").GetComponent<tk2dUIScrollbar>().Value;
                 if (!audionlogic.m_instance.m_audio_music.isPlaying)
                 {
-                    updataMusidImg(1f);
+                    updateMusicImg(1f);
                 }
                    
             }
             if (layer_setting.transform.FindChild("data/Slider_sound").GetComponent<tk2dUIScrollbar>().Value <= 0f)
             {
                 Utils.m_instance.m_soundEnabled = false;
-                updataSoundImg(1f);
+                updateSoundImg(1f);
             }
             else
             {
@@ -825,12 +825,12 @@ public class level : MonoBehaviour
     {
         if (m_showLayer)
             return;
-        SwipeDirection lol = gesture.Direction;
-        if (lol.ToString() == SwipeDirection.Left.ToString())
+        SwipeDirection direction = gesture.Direction;
+        if (direction.ToString() == SwipeDirection.Left.ToString())
         { 
             moveL(null);
         }
-        else if (lol.ToString() == SwipeDirection.Right.ToString())
+        else if (direction.ToString() == SwipeDirection.Right.ToString())
         { 
             moveR(null);
         }
