@@ -21,7 +21,7 @@ public class AndroidCommonData : BaseDevData
         JsonData tempJson = JsonMapper.ToObject(jsonStr);
         for (int i = 0; i < strDefine.Length; i++)
         {
-            _strMap.Add((eDevInfo)i, tempJson[strDefine[i]].ToString() as string);
+            _strMap.Add((eDevInfo)i, tempJson[strDefine[i]].ToString());
         }
         if (_toRefresh != null)
             _toRefresh();

@@ -23,7 +23,7 @@ public class IOSCommonData : BaseDevData
         string[] strs = devInfo.Split(',');
         for (int i = 0; i < strs.Length; i++)
         {
-            _strMap.Add((eDevInfo)i, strs[i] as string);
+            _strMap.Add((eDevInfo)i, strs[i]);
         }
         if (_toRefresh != null)
             _toRefresh();

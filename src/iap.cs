@@ -296,7 +296,7 @@ public class Iap : MonoBehaviour {
 	public void updateData(string tag,int offsetdata){
 		//体力
 		if(GameObject.FindGameObjectWithTag(tag)){
-			GameObject display=GameObject.FindGameObjectWithTag(tag).gameObject;
+			GameObject display=GameObject.FindGameObjectWithTag(tag);
 			if(display){
 				if(display.transform.tag=="hp"){
 					Utils.m_instance.m_save_hpData+=offsetdata;
@@ -421,7 +421,7 @@ public class Iap : MonoBehaviour {
 
 				int modwidth;
 				for(int i=0;i<bgshopMaxNum;i++){
-					GameObject gt=Instantiate(Utils.m_instance.load("layer/item")).gameObject;	
+					GameObject gt=Instantiate(Utils.m_instance.load("layer/item"));	
 
 					float position_x=layerShop.transform.position.x+i%bgwidthCount*offset_x-(bgwidthCount-1)*offset_x/2;				
 					gt.transform.position=new Vector3(position_x,layerShop.transform.position.y-i/bgwidthCount*offset_y/3*2+(bgshowlineMaxNum-1)*(offset_y/3*2)/2,layerShop.transform.position.z-3);

@@ -64,10 +64,9 @@ public class level : MonoBehaviour
                 pageStart = pageStart + data.curPageLenth[j];
             }
         }
-        Transform trans = layer_map.transform.FindChild("data").transform;
         // A zero-duration tween snaps the map straight to the starting page with no visible
         // scroll.
-        trans.transform.DOMoveX(m_index * 19.2f, 0f);
+        layer_map.FindChild("data").DOMoveX(m_index * 19.2f, 0f);
 
         layer_ui.transform.FindChild("RT/data/btn_setting").GetComponent<tk2dButton>().ButtonPressedEvent+=event_setting;
         layer_ui.transform.FindChild("RT/data/btn_teach").GetComponent<tk2dButton>().ButtonPressedEvent += event_rePlayTeach;
@@ -105,7 +104,7 @@ public class level : MonoBehaviour
         Iap.m_instance.initData();
         if (GameObject.FindGameObjectWithTag("playtime")) {
             m_playtime=GameObject.FindGameObjectWithTag("playtime").GetComponent<tk2dTextMesh>();
-            var effs = GameObject.Instantiate(Utils.m_instance.load("newversion/reward")) as GameObject;
+            var effs = GameObject.Instantiate(Utils.m_instance.load("newversion/reward"));
             effs.transform.position = new Vector3(m_playtime.transform.position.x, m_playtime.transform.position.y + 0.1f, m_playtime.transform.position.z);
             effs.transform.parent = m_playtime.transform;
         }
@@ -337,7 +336,7 @@ public class level : MonoBehaviour
         audionlogic.m_instance.PlaySoundKeyPress();
         if (layer_setting == null)
         {
-            layer_setting = GameObject.Instantiate(Utils.m_instance.load("layer/setting")) as GameObject;
+            layer_setting = GameObject.Instantiate(Utils.m_instance.load("layer/setting"));
             layer_setting.transform.parent = layer_ui.transform;
             // Settings sits 10 units in front of layer_ui. The other popups use 20 units, so they
             // draw above settings.
@@ -363,7 +362,7 @@ public class level : MonoBehaviour
     }
 
     private void loadlayer_about() {
-        layer_common = GameObject.Instantiate(Utils.m_instance.load("layer/about")) as GameObject;
+        layer_common = GameObject.Instantiate(Utils.m_instance.load("layer/about"));
         layer_common.transform.position = new Vector3(layer_ui.transform.position.x, layer_ui.transform.position.y, layer_ui.transform.position.z - 20);
         layer_common.transform.parent = layer_ui.transform;
         initGameCommonBtn(layer_common.transform);
@@ -379,13 +378,13 @@ public class level : MonoBehaviour
     }
     public void loadLayer_tip() {
         m_showLayer = true;
-        layer_common = GameObject.Instantiate(Utils.m_instance.load("layer/tip")) as GameObject;
+        layer_common = GameObject.Instantiate(Utils.m_instance.load("layer/tip"));
         layer_common.transform.position = new Vector3(layer_ui.transform.position.x, layer_ui.transform.position.y, layer_ui.transform.position.z - 20);
         layer_common.transform.parent = layer_ui.transform;
         initGameCommonBtn(layer_common.transform);
         Vector3 startPos = layer_common.transform.FindChild("data/tiplevelbtnpos").transform.position;
         for (int i = 0; i < data.curPageLenth.Length; i++) {
-            GameObject obj = GameObject.Instantiate(Utils.m_instance.load("layer/tiplevelbtn")) as GameObject;
+            GameObject obj = GameObject.Instantiate(Utils.m_instance.load("layer/tiplevelbtn"));
             obj.transform.position = startPos;
             // Each chapter button is placed 0.86 units below the previous one. Its name and
             // messageName hold the chapter number, which updateTipPage and event_selectTipPage
@@ -412,7 +411,7 @@ public class level : MonoBehaviour
 
     public void loadLayer_playTime() {
         m_showLayer = true;
-        layer_common = GameObject.Instantiate(Utils.m_instance.load("layer/playtime")) as GameObject;
+        layer_common = GameObject.Instantiate(Utils.m_instance.load("layer/playtime"));
         layer_common.transform.position = new Vector3(layer_ui.transform.position.x, layer_ui.transform.position.y, layer_ui.transform.position.z - 20);
         layer_common.transform.parent = layer_ui.transform;
         initGameCommonBtn(layer_common.transform);
@@ -502,7 +501,7 @@ public class level : MonoBehaviour
         float len = 3.2f;
         int curPageLenth = data.curPageLenth[m_curSelectTipPageId];
         for (int i = 0; i < curPageLenth; i++) {
-            GameObject obj = GameObject.Instantiate(Utils.m_instance.load("layer/tipitem")) as GameObject;
+            GameObject obj = GameObject.Instantiate(Utils.m_instance.load("layer/tipitem"));
             obj.transform.position = new Vector3(parent.position.x + startX, parent.position.y - len / 2 - i * len, parent.transform.position.z);
             
             obj.transform.parent = parent;
@@ -520,7 +519,7 @@ public class level : MonoBehaviour
     }
     private void loadlayer_language()
     {
-        layer_common = GameObject.Instantiate(Utils.m_instance.load("layer/language")) as GameObject;
+        layer_common = GameObject.Instantiate(Utils.m_instance.load("layer/language"));
         layer_common.transform.position = new Vector3(layer_ui.transform.position.x, layer_ui.transform.position.y, layer_ui.transform.position.z - 20);
         layer_common.transform.parent = layer_ui.transform;
         initGameCommonBtn(layer_common.transform);
@@ -533,7 +532,7 @@ public class level : MonoBehaviour
         {
             float gapX = (i % 2) * startX - startX / 2;
             float py =(i / 2)*-len + languageConstant.cn_f/2*len/2;
-            var lanButton = GameObject.Instantiate(Utils.m_instance.load("lanButton")) as GameObject;
+            var lanButton = GameObject.Instantiate(Utils.m_instance.load("lanButton"));
             lanButton.transform.parent = layer_common.transform.FindChild("data/list").transform;
             lanButton.transform.position = new Vector3(gapX, py,layer_common.transform.FindChild("data/list").transform.position.z);
             lanButton.transform.FindChild("info/mess/bar/text").GetComponent<UILabel>().text = languageConstant.s_language[i];
@@ -607,10 +606,6 @@ public class level : MonoBehaviour
     /// level 7 becomes the current one.
     /// </summary>
     private void initLevelButtons() {
-        float gapX = 2.8f;//总的宽度
-        float gapY = 3.8f;
-        float len = 1f;
-        Transform con = layer_map.FindChild("data").transform;
         int pageStart = 0;
         for (int j = 0; j < data.curPageLenth.Length; j++)
         {
@@ -671,14 +666,14 @@ public class level : MonoBehaviour
             }
             pageStart = pageStart + data.curPageLenth[j];
         }
-        if ((int)Utils.m_instance.m_version == 0)
+        if (Utils.m_instance.m_version == CUR_VERSION.V_1)
         {
-            // In version 0, the twelve level objects after MAXLevel are hidden.
+            // In V_1, the twelve level objects after MAXLevel are hidden.
             for (int i = data.MAXLevel; i < data.MAXLevel + 12; i++)
             {
                 GameObject obj = layer_map.FindChild("data/" + i).gameObject;
                 if (obj)
-                    obj.gameObject.SetActive(false);
+                    obj.SetActive(false);
             }
         }
 
@@ -718,7 +713,7 @@ public class level : MonoBehaviour
         Utils.m_instance.m_curLevelPage = m_index;
         Utils.m_instance.m_lastPlayLevel = id;
         audionlogic.m_instance.PlaySoundKeyPress();
-        GameObject obj = GameObject.Instantiate(Utils.m_instance.load("eff/levelbutton")) as GameObject;
+        GameObject obj = GameObject.Instantiate(Utils.m_instance.load("eff/levelbutton"));
         obj.transform.position = new Vector3(source.transform.position.x, source.transform.position.y, transform.position.z);
         obj.transform.parent = transform;
         // All saved cinema flags are cleared before the level loads, then saved.
@@ -740,7 +735,7 @@ public class level : MonoBehaviour
         Utils.m_instance.m_curLevelPage = m_index;
         Utils.m_instance.m_lastPlayLevel = Utils.m_instance.m_cruPlayLevel;
         audionlogic.m_instance.PlaySoundKeyPress();
-        GameObject obj = GameObject.Instantiate(Utils.m_instance.load("eff/levelbutton")) as GameObject;
+        GameObject obj = GameObject.Instantiate(Utils.m_instance.load("eff/levelbutton"));
         obj.transform.position = new Vector3(m_useLevelButton.transform.position.x, m_useLevelButton.transform.position.y, transform.position.z);
         obj.transform.parent = transform;
         for (int i = 0; i < Utils.m_instance.m_saveCinmaState.Length; i++)
@@ -750,7 +745,7 @@ public class level : MonoBehaviour
     }
     private void showAds() {
         m_showLayer = true;
-        layer_common = GameObject.Instantiate(Utils.m_instance.load("layer/levelnohp")) as GameObject;
+        layer_common = GameObject.Instantiate(Utils.m_instance.load("layer/levelnohp"));
         layer_common.transform.position = new Vector3(layer_ui.transform.position.x, layer_ui.transform.position.y, layer_ui.transform.position.z - 20);
         layer_common.transform.parent = layer_ui.transform;
         initGameCommonBtn(layer_common.transform);
@@ -845,7 +840,7 @@ public class level : MonoBehaviour
         layer_ui.transform.FindChild("CC/btn_R").gameObject.SetActive(true);
         if (m_index == 0)
             layer_ui.transform.FindChild("CC/btn_L").gameObject.SetActive(false);
-        if ((int)Utils.m_instance.m_version == 0)
+        if (Utils.m_instance.m_version == CUR_VERSION.V_1)
         {
             if (Mathf.Abs(m_index) >= data.curPageLenth.Length)
             {
@@ -862,12 +857,12 @@ public class level : MonoBehaviour
     }
     int lastindex = 0;
     /// <summary>
-    /// In version 0 the index can reach -curPageLenth.Length, one page past the last listed
+    /// In V_1 the index can reach -curPageLenth.Length, one page past the last listed
     /// chapter. In V_2 it stops at -(Length - 1).
     /// </summary>
     void moveL(tk2dButton source) {
         m_index--;
-        if ((int)Utils.m_instance.m_version == 0)
+        if (Utils.m_instance.m_version == CUR_VERSION.V_1)
         {
             if (Mathf.Abs(m_index) >= data.curPageLenth.Length)
             {
@@ -900,8 +895,7 @@ public class level : MonoBehaviour
         updateArrow();
     }
     void updatePage() {
-        Transform trans = layer_map.transform.FindChild("data").transform;
-        trans.transform.DOMoveX(m_index * 19.2f, 0.5f);
+        layer_map.FindChild("data").DOMoveX(m_index * 19.2f, 0.5f);
     }
 #endregion
 }
