@@ -1,4 +1,4 @@
-// The start: does the Unity player's part and no more. Boots the persistent _data object,
+// The host: does the Unity player's part and no more. Boots the persistent _data object,
 // loads the scene "level", runs frames and reads typed commands from standard input.
 using System;
 using System.Collections.Generic;
